@@ -110,8 +110,7 @@ public class WaterMeshCreator : MonoBehaviour
     void CreateUVs()
     {
         uvs = new Vector2[vertices.Length];
-        // The last UV is left at zero.
-        for (int i = 0; i < uvs.Length-1; i++)
+        for (int i = 0; i < uvs.Length; i++)
         {
             // UVs reuse local positions, so texture scale follows world units.
             uvs[i] = new Vector2(vertices[i].x, vertices[i].y);

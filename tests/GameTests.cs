@@ -59,6 +59,7 @@ public class GameTests
             Assert.Equal(points[i].y - ground.transform.position.y, mesh.vertices[n - 1 - i].y, 4);
             Assert.Equal(-100, mesh.vertices[n + i].y);
         }
+        Assert.Equal(-100, mesh.uv[2 * n - 1].y);
     }
 
     [Fact]
