@@ -24,7 +24,7 @@ public class Ground : MonoBehaviour, IGroundSurface
         // Every point gets a position in Update, so the renderer count must match numWavePoints.
         lineRenderer.numPositions = numWavePoints;
 
-        for (int i = 0; i < numWavePoints; i += 2)
+        for (int i = 0; i < numWavePoints; i++)
         {
             // Spreads the points evenly over 2 * waveWidth centred on this object; with 100 points
             // and width 20, spacing is 0.4.

@@ -47,9 +47,11 @@ public class GameTests
     public void WaterHangsFromTheSurfaceToTheDepth()
     {
         Load();
+        Mesh mesh = Find("Water").GetComponent<MeshFilter>().mesh;
+        for (int i = 1; i < mesh.uv.Length / 2; i++)
+            Assert.True(mesh.uv[i].x < mesh.uv[i - 1].x);
         Game.Play(60, 1, 0, false);
         Ground ground = Find("Ground").GetComponent<Ground>();
-        Mesh mesh = Find("Water").GetComponent<MeshFilter>().mesh;
         Vector3[] points = ground.getSurfacePoints();
         int n = points.Length;
         Assert.NotEqual(0, ground.transform.position.x);
